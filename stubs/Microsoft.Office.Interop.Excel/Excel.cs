@@ -46,7 +46,7 @@ namespace Microsoft.Office.Interop.Excel
 
         public object this[object Index]
         {
-            get { return this.items[(int)Index - 1]; }
+            get { return this.items[(int) Index - 1]; }
         }
     }
 
@@ -66,7 +66,7 @@ namespace Microsoft.Office.Interop.Excel
         {
             Worksheet copy = new Worksheet { sheets = this.sheets };
             copy.cells = new Dictionary<Tuple<int, int>, object>(this.cells);
-            this.sheets.items.Insert(this.sheets.items.IndexOf((Worksheet)Before), copy);
+            this.sheets.items.Insert(this.sheets.items.IndexOf((Worksheet) Before), copy);
         }
     }
 
@@ -83,7 +83,7 @@ namespace Microsoft.Office.Interop.Excel
 
         public object this[object RowIndex, object ColumnIndex]
         {
-            get { return new Range(this.sheet, (int)RowIndex, (int)ColumnIndex); }
+            get { return new Range(this.sheet, (int) RowIndex, (int) ColumnIndex); }
         }
 
         public object Value2
