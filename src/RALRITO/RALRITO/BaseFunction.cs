@@ -23,7 +23,7 @@ namespace WPFExcelReport
 
         public string GetDate(object sender)
         {
-            return ((DatePicker) sender).SelectedDate.Value.ToString("yyyyMMdd");
+            return ((DatePicker) sender).SelectedDate?.ToString("yyyyMMdd") ?? "";
         }
 
         public DataSet Connect2Proxy(OracleCommand command)
