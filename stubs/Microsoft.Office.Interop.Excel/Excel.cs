@@ -6,12 +6,7 @@ namespace Microsoft.Office.Interop.Excel
     using System;
     using System.Collections.Generic;
 
-    public interface _Application
-    {
-        bool Visible { get; set; }
-    }
-
-    public class Application : _Application
+    public class Application
     {
         public bool Visible { get; set; }
 

@@ -74,7 +74,7 @@ namespace WPFExcelReport
             }
             Assert.Null(((Range) sheet.Cells[5, 1]).Value2);
             Assert.Null(((Range) template.Cells[3, 1]).Value2);
-            Assert.True(((_Application) data.exAgent._app).Visible);
+            Assert.True(data.exAgent._app.Visible);
         }
     }
 }

@@ -131,7 +131,7 @@ namespace WPFExcelReport
         private void btnEXCEL_Click(object sender, RoutedEventArgs e)
         {
             this.m_DataX = new RALRITOData(this.dicParamater);
-            ((Microsoft.Office.Interop.Excel._Application) this.m_DataX.exAgent._app).Visible = false;
+            this.m_DataX.exAgent._app.Visible = false;
             this.m_DataX.OracleDB = this.OracleDB;
             this.m_DataX.proxy = this.proxy;
             RALRITOReport report = new RALRITOReport(this.dicParamater) {
