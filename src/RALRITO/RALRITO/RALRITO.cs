@@ -67,11 +67,10 @@ namespace WPFExcelReport
             try
             {
                 int row = xStart;
-                int col = yStart;
                 DataTable table = setSoruce.Tables["INVOICE"];
                 foreach (DataRow dataRow in table.Rows)
                 {
-                    col = yStart;
+                    int col = yStart;
                     foreach (string column in columns)
                     {
                         base.exAgent.SetCellValue(row, col, dataRow[column].ToString(), false);
@@ -88,16 +87,14 @@ namespace WPFExcelReport
 
         public override void WriteExcelReport(string fileType)
         {
-            string filename = "";
-            string sheetNameByDoType = "";
             string docType = "RALRITO";
             this.strExcelFile = @"VALNOTO\VALNOTOStandard.xls";
             string templatePath = @"C:\intex.w\Report\" + this.strExcelFile;
             base.exAgent.Open(templatePath);
             base.exAgent.strExcelFile = this.strExcelFile;
             string dateText = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
-            filename = "发票统计" + dateText + ".xls";
-            sheetNameByDoType = DateTime.Now.ToShortTimeString().Replace(":", "");
+            string filename = "发票统计" + dateText + ".xls";
+            string sheetNameByDoType = DateTime.Now.ToShortTimeString().Replace(":", "");
             base.exAgent.CreateNewSheet(filename, docType, sheetNameByDoType, "", "");
             this.FillInExcelData(this.columns, base.dsSource, 3, 1);
             base.WriteExcelReport("OpenExcel");
@@ -146,7 +143,6 @@ namespace WPFExcelReport
         {
             try
             {
-                DataSet result = new DataSet();
                 this.setUI.Clear();
                 this.setUI.AcceptChanges();
                 string invoice = this.txtINVOICE.Text.Trim();
@@ -192,8 +188,7 @@ namespace WPFExcelReport
                 this.dwUI["KUNDNR"] = customer;
                 this.dwUI["FROMDATE"] = this.fromdate;
                 this.dwUI["ENDDATE"] = this.enddate;
-                result = this.m_Data.BuildRALRITOData(this.dwUI);
-                this.setUI.Merge(result);
+                this.setUI.Merge(this.m_Data.BuildRALRITOData(this.dwUI));
                 this.MasterDg.DataContext = this.setUI.Tables["INVOICE"];
             }
             catch (Exception exception)
@@ -292,11 +287,9 @@ namespace WPFExcelReport
         public DataSet BuildRALRITOData(DataRow dwUI)
         {
             DataSet result = new DataSet();
-            DataSet invoices = new DataSet();
             try
             {
-                invoices = this.GetINVOICE(dwUI);
-                result.Merge(invoices);
+                result.Merge(this.GetINVOICE(dwUI));
             }
             catch (Exception exception)
             {
@@ -307,7 +300,6 @@ namespace WPFExcelReport
 
         public DataSet GetINVOICE(DataRow dwABPOS)
         {
-            DataSet query;
             DataSet result = new DataSet();
             string tableName = "INVOICE";
             string pi = dwABPOS["PI"].ToString().Trim();
@@ -328,7 +320,7 @@ namespace WPFExcelReport
                 this.orlReadCommand.Parameters.Add("AGENT", OracleType.NVarChar).Value = agent;
                 this.orlReadCommand.Parameters.Add("STATUS", OracleType.NVarChar).Value = status;
                 this.orlReadCommand.Parameters.Add("INVOICE", OracleType.NVarChar).Value = invoice;
-                query = this.Connect2Proxy(this.orlReadCommand);
+                DataSet query = this.Connect2Proxy(this.orlReadCommand);
                 if (query.Tables.Count > 0)
                 {
                     query.Tables[0].TableName = tableName;
