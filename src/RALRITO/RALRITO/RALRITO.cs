@@ -62,12 +62,12 @@ namespace WPFExcelReport
             this.columns.Add("COMMISSION");
         }
 
-        public void FillInExcelData(ArrayList columns, DataSet setSoruce, int xStart = 2, int yStart = 1)
+        public void FillInExcelData(ArrayList columns, DataSet setSource, int xStart = 2, int yStart = 1)
         {
             try
             {
                 int row = xStart;
-                DataTable table = setSoruce.Tables["INVOICE"];
+                DataTable table = setSource.Tables["INVOICE"];
                 foreach (DataRow dataRow in table.Rows)
                 {
                     int col = yStart;
@@ -94,8 +94,8 @@ namespace WPFExcelReport
             base.exAgent.strExcelFile = this.strExcelFile;
             string dateText = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
             string filename = "发票统计" + dateText + ".xls";
-            string sheetNameByDoType = DateTime.Now.ToShortTimeString().Replace(":", "");
-            base.exAgent.CreateNewSheet(filename, docType, sheetNameByDoType, "", "");
+            string sheetName = DateTime.Now.ToShortTimeString().Replace(":", "");
+            base.exAgent.CreateNewSheet(filename, docType, sheetName, "", "");
             this.FillInExcelData(this.columns, base.dsSource, 3, 1);
             base.WriteExcelReport("OpenExcel");
         }
@@ -298,17 +298,17 @@ namespace WPFExcelReport
             return result;
         }
 
-        public DataSet GetINVOICE(DataRow dwABPOS)
+        public DataSet GetINVOICE(DataRow dwUI)
         {
             DataSet result = new DataSet();
             string tableName = "INVOICE";
-            string pi = dwABPOS["PI"].ToString().Trim();
-            string agent = dwABPOS["AGENT"].ToString().Trim();
-            string invoice = dwABPOS["INVOICE"].ToString().Trim();
-            string customer = dwABPOS["KUNDNR"].ToString().Trim();
-            string status = dwABPOS["STATUS"].ToString().Trim();
-            string fromDate = dwABPOS["FROMDATE"].ToString().Trim();
-            string endDate = dwABPOS["ENDDATE"].ToString().Trim();
+            string pi = dwUI["PI"].ToString().Trim();
+            string agent = dwUI["AGENT"].ToString().Trim();
+            string invoice = dwUI["INVOICE"].ToString().Trim();
+            string customer = dwUI["KUNDNR"].ToString().Trim();
+            string status = dwUI["STATUS"].ToString().Trim();
+            string fromDate = dwUI["FROMDATE"].ToString().Trim();
+            string endDate = dwUI["ENDDATE"].ToString().Trim();
             try
             {
                 this.orlReadCommand = this.OracleDB.CreateCommand();
