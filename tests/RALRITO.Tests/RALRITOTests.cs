@@ -67,7 +67,7 @@ namespace WPFExcelReport
             Assert.Equal(22, report.columns.Count);
             Assert.Equal("KDKUNDNA1", ((Range) sheet.Cells[3, 1]).Value2);
             Assert.Equal("COMMISSION2", ((Range) sheet.Cells[4, 22]).Value2);
-            for (int col = 1; col <= 22; col++)
+            for (int col = 1; col <= report.columns.Count; col++)
             {
                 Assert.Equal(report.columns[col - 1] + "1", ((Range) sheet.Cells[3, col]).Value2);
                 Assert.Equal(report.columns[col - 1] + "2", ((Range) sheet.Cells[4, col]).Value2);
